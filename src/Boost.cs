@@ -84,8 +84,8 @@ public class Boost : ModTool.Interface.ModBehaviour
                     {
                         // Speed is kept but redirected along the exit's forward axis.
                         PlayerRigidbody.velocity = Destination.transform.forward * PlayerRigidbody.velocity.magnitude;
-                        // The offset uses this zone's forward, not the exit's.
-                        other.transform.parent.parent.transform.position = Destination.transform.position + this.transform.forward;
+                        // The rider arrives one unit out of the exit, along the exit's forward.
+                        other.transform.parent.parent.transform.position = Destination.transform.position + Destination.transform.forward;
                         other.transform.parent.parent.transform.rotation = Destination.transform.rotation;
                     }
                     
