@@ -21,8 +21,9 @@ public struct Vector3
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
     {
-        float distance = (target - current).magnitude;
-        return distance <= maxDistanceDelta ? target : current + (target - current) * (maxDistanceDelta / distance);
+        Vector3 step = target - current;
+        float distance = step.magnitude;
+        return distance <= maxDistanceDelta ? target : current + step * (maxDistanceDelta / distance);
     }
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
@@ -163,8 +164,9 @@ public static class Physics
             float near = 0, far = maxDistance;
             foreach ((float s, float v, float half) in new[] { (o.x, d.x, c.size.x / 2), (o.y, d.y, c.size.y / 2), (o.z, d.z, c.size.z / 2) })
             {
-                near = Math.Max(near, Math.Min((-half - s) / v, (half - s) / v));
-                far = Math.Min(far, Math.Max((-half - s) / v, (half - s) / v));
+                float t1 = (-half - s) / v, t2 = (half - s) / v;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
             }
             if (near <= far)
             {
