@@ -158,9 +158,10 @@ public static class Physics
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
     {
         Collider nearest = null;
+        Vector3 d = direction * (1 / direction.magnitude);
         foreach (Collider c in Engine.objects.Where(g => (layerMask & 1 << g.layer) != 0).SelectMany(g => g.components.OfType<Collider>()))
         {
-            Vector3 o = origin - c.transform.position, d = direction * (1 / direction.magnitude);
+            Vector3 o = origin - c.transform.position;
             float near = 0, far = maxDistance;
             foreach ((float s, float v, float half) in new[] { (o.x, d.x, c.size.x / 2), (o.y, d.y, c.size.y / 2), (o.z, d.z, c.size.z / 2) })
             {
