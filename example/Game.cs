@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 
-// The game's part: a scene with the rider and zones, frames, and the trigger messages its physics
-// sends as the rider passes.
+// The game's part: a scene with the rider and zones, frames, and the trigger messages.
 public class Game
 {
     public static readonly Quaternion FacingX = Quaternion.AngleAxis(90, new Vector3(0, 1, 0));
@@ -107,7 +106,5 @@ public class Game
         Transform follower = new GameObject("camera").AddComponent<FollowPlayer>().transform;
         Engine.Step();
         Console.WriteLine($"Fail-safe: reversed gravity {gravity.GIsReversed}. Follow: {follower.position}, rider {Rider.transform.position}");
-        CrateEnters(boost);
-        Console.WriteLine("A crate's collider entered the boost: left alone");
     }
 }
