@@ -191,10 +191,10 @@ public static class Engine
         waiting.Clear();
     }
 
-    // Each frame: FixedUpdate on every script, the rigidbodies move, Update, then coroutines.
-    public static void Step(int frames = 1)
+    // Each step: FixedUpdate on every script, the rigidbodies move, Update each frame, then coroutines.
+    public static void Step(int steps = 1, int framesPerStep = 1)
     {
-        for (int i = 0; i < frames; i++)
+        for (int i = 0; i < steps; i++)
         {
             objects.ToList().ForEach(g => g.SendMessage("FixedUpdate"));
             foreach (Rigidbody b in objects.SelectMany(g => g.components.OfType<Rigidbody>()))
@@ -203,7 +203,10 @@ public static class Engine
                 b.force = Vector3.zero;
                 b.transform.position += b.velocity * Time.deltaTime;
             }
-            objects.ToList().ForEach(g => g.SendMessage("Update"));
+            for (int f = 0; f < framesPerStep; f++)
+            {
+                objects.ToList().ForEach(g => g.SendMessage("Update"));
+            }
             waiting.Keys.ToList().Where(r => (waiting[r] -= Time.deltaTime) <= 0).ToList().ForEach(Resume);
         }
     }
