@@ -117,8 +117,8 @@ public class Boost : ModTool.Interface.ModBehaviour
     }
 
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate is called once per physics step
+    void FixedUpdate()
     {
         TriggerCollider = GetComponent<Collider>();
 

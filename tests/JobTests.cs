@@ -60,7 +60,9 @@ public class JobTests : Game
         zone.IsReversedGravity = true;
         Enter(zone);
         Engine.Step(2);
-        Assert.Equal(0.196f, Body.velocity.y, 3);
+        Assert.Equal(0.785f, Body.velocity.y, 3);
+        Engine.Step(1, 3);
+        Assert.Equal(1.177f, Body.velocity.y, 3);
         Leave(zone);
         Assert.False(zone.GIsReversed);
     }
