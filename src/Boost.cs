@@ -37,9 +37,8 @@ public class Boost : ModTool.Interface.ModBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // The rider is found two levels above the touching collider, so any collider without a
-        // grandparent throws here.
-        if (other.transform.parent.parent.name == "Player_Human")
+        // The rider is found two levels above the touching collider; any other collider is ignored.
+        if (other.transform.parent?.parent?.name == "Player_Human")
         {
             
             PlayerRigidbody = other.transform.parent.parent.GetComponent<Rigidbody>();
@@ -108,7 +107,7 @@ public class Boost : ModTool.Interface.ModBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if(other.transform.parent.parent.name == "Player_Human")
+        if(other.transform.parent?.parent?.name == "Player_Human")
         {
             PlayerRigidbody.angularVelocity = PlayerRigidbody.angularVelocity;
             StartCoroutine(TeleportTimer());

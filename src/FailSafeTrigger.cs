@@ -11,7 +11,7 @@ public class FailSafeTrigger : ModBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.transform.parent.parent.name == "Player_Human")
+        if (other.transform.parent?.parent?.name == "Player_Human")
         {
             for (int i = 0; i < ReverseGravZone.Length; i++)
             {
