@@ -32,7 +32,6 @@ public class BikeWheelInteraction : ModBehaviour
 
         RaycastHit hit;
         RaycastHit hitOther;
-        Rigidbody b = BikeRigidbody; 
 
         // Only the front wheel ray, one unit down along the bike's own down axis and limited to
         // RMask, can match platform speed.
@@ -42,7 +41,7 @@ public class BikeWheelInteraction : ModBehaviour
             {
                 // Velocity changes by at most 20 per second toward the platform's, so landing on a
                 // fast platform is not an instant jump.
-                b.velocity = Vector3.MoveTowards(BikeRigidbody.velocity, hit.rigidbody.velocity, Time.deltaTime * 20);
+                BikeRigidbody.velocity = Vector3.MoveTowards(BikeRigidbody.velocity, hit.rigidbody.velocity, Time.deltaTime * 20);
             }
         }
         else
@@ -50,7 +49,7 @@ public class BikeWheelInteraction : ModBehaviour
             // A rear-wheel hit assigns the bike's velocity to itself, leaving it unchanged.
             if (Physics.Raycast(RWheel.transform.position, PlayerBike.transform.up * -1, out hitOther, 1f, RMask.value))
             {
-                BikeRigidbody.velocity = b.velocity;
+                BikeRigidbody.velocity = BikeRigidbody.velocity;
             }
         }
     }
